@@ -61,7 +61,7 @@ public class salaScene_ImageView : gridView, IEventHandler
         datas.Add("zygt","hzwz");
         datas.Add("tgtk",1);
 
-        utilsTools.httpGET(this, urlRoot,datas,true, (string id, string url, bool isOk, object data) =>
+        utilsTools.httpGET(this, utilsDB.getDBStringDataByKey("tagListUrl", urlRoot),datas,true, (string id, string url, bool isOk, object data) =>
         {
             Debug.Log(url+">>>>>" + data);
             netLabelData labeldata = JsonUtility.FromJson<netLabelData>(data as string);

@@ -50,7 +50,7 @@ public class scenePageItemHandler : MonoBehaviour
             var onb=new Button.ButtonClickedEvent();
             onb.AddListener(() => {
                 int idxxx = 0;
-                utilsTools.getUserData<int>(btn.gameObject, "idx", out idxxx);
+                utilsTools.getUserData<int>(btn.gameObject, "idx", out idxxx, 0);
                 onClickArea(idxxx, btn.gameObject,groupTransform.Find("showMax/showImg").gameObject);
             });
             // Assigning a new event replaces the whole onClick, dropping any listeners set in the

@@ -118,7 +118,7 @@ public class utilsDB
         return true;
     }
 
-    public static int getDBIntDataByKey(string key, int defvalue)
+    public static int getDBIntDataByKey(string key, int defvalue = 0)
     {
         // int.Parse throws if the stored text is not an integer.
         return int.Parse(getDBValueDataByKey(key, "int", defvalue));
@@ -134,7 +134,7 @@ public class utilsDB
         return setDBValueDataByKey(key, "bool", value);
     }
     
-    public static bool getDBBoolDataByKey(string key, bool defvalue)
+    public static bool getDBBoolDataByKey(string key, bool defvalue = false)
     {
         // bool.ToString gives "True"/"False", which bool.Parse accepts case-insensitively.
         return bool.Parse(getDBValueDataByKey(key, "bool", defvalue).ToSafeString());

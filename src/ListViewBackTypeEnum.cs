@@ -1,0 +1,5 @@
+public enum ListViewBackTypeEnum
+{
+    create,
+    update
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void gradViewBack(GameObject obj, int idx, ListViewBackTypeEnum type);
