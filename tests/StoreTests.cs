@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Mono.Data.Sqlite;
+using Xunit;
+
+public class StoreTests
+{
+    [Fact]
+    public void SettingsStoreKeepsTypedValuesWithDefaults()
+    {
+        Assert.Equal(7, utilsDB.getDBIntDataByKey("test_int", 7));
+        Assert.Equal(7, utilsDB.getDBIntDataByKey("test_int", 8));
+        Assert.True(utilsDB.setDBIntDataByKey("test_int", 9));
+        Assert.Equal(9, utilsDB.getDBIntDataByKey("test_int", 8));
+
+        Assert.True(utilsDB.getDBBoolDataByKey("test_bool", true));
+        Assert.True(utilsDB.setDBBoolDataByKey("test_bool", false));
+        Assert.False(utilsDB.getDBBoolDataByKey("test_bool", true));
+
+        Assert.Equal("it's", utilsDB.getDBStringDataByKey("test_str", "it's"));
+        Assert.True(utilsDB.setDBStringDataByKey("test_str", "b"));
+        Assert.Equal("b", utilsDB.getDBStringDataByKey("test_str", "x"));
+
+        // A key stored under another type gives the default on get and false on set.
+        Assert.False(utilsDB.getDBBoolDataByKey("test_int", false));
+        Assert.False(utilsDB.setDBBoolDataByKey("test_int", true));
+        Assert.Equal(9, utilsDB.getDBIntDataByKey("test_int", 0));
+    }
+
+    [Fact]
+    public void SqlHelperBuildsItsStatements()
+    {
+        var db = new SqlHelper("data source=:memory:");
+        db.CreateTable("items", new[] { "id", "name", "score" }, new[] { "integer", "text", "integer" });
+        db.InsertInto("items", new object[] { 1, "O'Neil", 10 });
+        db.InsertIntoSpecific("items", new[] { "id", "name" }, new object[] { 2, "b" });
+        db.InsertInto("items", new object[] { 3, "c", 30 });
+
+        db.ReadFullTable("items");
+        Assert.Null(db.SqliteDataToList());  // row 2's score is NULL
+        db.ReadSpecificData("items", "name", "'O''Neil'");
+        Assert.Equal(10L, db.SqliteDataToList().Single()["score"]);
+
+        db.UpdateInto("items", new[] { "score" }, new object[] { 11 }, "name", "O'Neil");
+        Assert.True(db.ExitItem("items", "score", "11"));
+        Assert.False(db.ExitItem("items", "score", "10"));
+
+        db.Delete("items", new[] { "id", "name" }, new object[] { 1, "c" });
+        db.ReadFullTable("items");
+        Assert.Null(db.SqliteDataToList());
+        db.ReadSpecificData("items", "id", "2");
+        Assert.Null(db.SqliteDataToList());
+        Assert.False(db.ExitItem("items", "id", "1"));
+        Assert.False(db.ExitItem("items", "id", "3"));
+
+        Assert.Throws<SqliteException>(() => db.CreateTable("t", new[] { "a" }, new[] { "text", "text" }));
+        Assert.Throws<SqliteException>(() => db.InsertIntoSpecific("items", new[] { "id" }, new object[] { 1, 2 }));
+        db.CloseSqlConnection();
+    }
+
+    [Fact]
+    public void SqliteDataToListReadsEachColumnType()
+    {
+        var db = new SqlHelper("data source=:memory:");
+        db.CreateTable("types", new[] { "s", "i", "n", "b", "t", "bl", "d", "dt" },
+            new[] { "text", "int", "integer", "boolean", "tinyint", "blob", "decimal", "datetime" });
+        db.ExecuteQuery("INSERT INTO types VALUES ('x', 5, 6, 1, 7, x'0102', 1.5, '2024-01-02 03:04:05')");
+        db.ReadFullTable("types");
+        Dictionary<string, object> row = db.SqliteDataToList().Single();
+        Assert.Equal("x", row["s"]);
+        Assert.Equal(5, row["i"]);
+        Assert.Equal(6L, row["n"]);
+        Assert.Equal(true, row["b"]);
+        Assert.Equal((byte)7, row["t"]);
+        var blob = (byte[])row["bl"];
+        Assert.Equal(1024, blob.Length);
+        Assert.Equal(new byte[] { 1, 2, 0 }, blob.Take(3));
+        Assert.Equal(1.5m, row["d"]);
+        Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), row["dt"]);
+    }
+}
