@@ -31,7 +31,7 @@ public class ScanAnim : MonoBehaviour
                 flag = !flag;
             }
         }
-        if (maxAngle > 0 && flag)
+        else if (maxAngle > 0 && flag)
         {
             myMat.SetFloat("_MaxAngle", maxAngle - scanSpeed);
             if (maxAngle - scanSpeed <= myMat.GetFloat("_DeltaAngle"))

@@ -17,12 +17,12 @@ public class settingPageHandler : MonoBehaviour,IEventHandler
         switchView music = GetSwitchView("group1/music/switch");
         if (music != null)
         {
-            // The stored value is loaded into isOff and isOff is written back, so each key holds
-            // the switch's isOff state.
-            music.isOff = this.getDBBoolDataByKey("music");
-            // Runs from switchView and stores whatever isOff holds at that moment.
+            // "music" holds whether music is on, as the scene picker reads it, so the switch shows
+            // its negation; the other keys hold their switch's isOff state.
+            music.isOff = !this.getDBBoolDataByKey("music");
+            // Runs from switchView and stores the state that isOff holds at that moment.
             music.onEmptyBack = (obj) => {
-                setDBBoolDataByKey("music", music.isOff);
+                setDBBoolDataByKey("music", !music.isOff);
             };
         }
 
@@ -74,7 +74,7 @@ public class settingPageHandler : MonoBehaviour,IEventHandler
         switchView music = GetSwitchView("group1/music/switch");
         if (music != null)
         {
-            music.isOff = getDBBoolDataByKey("music");
+            music.isOff = !getDBBoolDataByKey("music");
         }
         switchView Vibration = GetSwitchView("group1/Vibration/switch");
         if (Vibration != null)

@@ -150,10 +150,9 @@ public class utilsDB
         return setDBValueDataByKey(key, "string", value);
     }
 
-    public static int getDBJsonDataByKey(string key, string defvalue)
+    public static string getDBJsonDataByKey(string key, string defvalue)
     {
-        // Stored under the "json" tag but parsed as int, so any non-numeric text throws.
-        return int.Parse(getDBValueDataByKey(key, "json", defvalue));
+        return getDBValueDataByKey(key, "json", defvalue);
     }
 
     public static bool setDBJsonDataByKey(string key, string value)
@@ -198,10 +197,9 @@ public class utilsDB
             int jinduMax = int.Parse(l["rogress_max"].ToSafeString());
             string imgPath = l["img"].ToSafeString();
             string name = l["name"].ToSafeString();
-            // Lock and select flags count as set only when the stored text is exactly lowercase
-            // "true".
-            bool isLock = l["is_lock"].ToSafeString().Equals("true");
-            bool isSelect = l["is_select"].ToSafeString().Equals("true");
+            // The provider gives the boolean columns as bool.
+            bool isLock = (bool)l["is_lock"];
+            bool isSelect = (bool)l["is_select"];
             
             rets[gtitelIdx].addItem(gid,imgPath,name,isLock,isSelect,jindu,jinduMax);
         }
@@ -256,14 +254,13 @@ public class utilsDB
             Dictionary<string, object> l = list[0];
             ret.imgPath = l["img"].ToString();
             ret.name = l["name"].ToString();
-            // These casts need the provider to return bool and int types; a different stored type
-            // throws InvalidCastException.
+            // The provider gives boolean columns as bool and integer columns as long.
             ret.isLock = (bool)l["is_lock"];
             // A locked scene is never reported as selected.
             ret.isSelect = (!ret.isLock) && (bool)l["is_select"];
-            ret.jindu = (int)l["progress"];
-            ret.jindumax = (int)l["rogress_max"];
-            ret.gid = (int)l["id"];
+            ret.jindu = System.Convert.ToInt32(l["progress"]);
+            ret.jindumax = System.Convert.ToInt32(l["rogress_max"]);
+            ret.gid = System.Convert.ToInt32(l["id"]);
         }
         return ret;
     }

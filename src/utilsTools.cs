@@ -306,6 +306,8 @@ public class utilsTools
         }
 
         totalComponent.showTime = timeLen;
+        totalComponent.title = context;
+        totalComponent.titleObj.GetComponent<TMPro.TextMeshProUGUI>().text = context;
 
         return totalComponent;
     }
