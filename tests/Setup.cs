@@ -38,6 +38,24 @@ static class Setup
         foreach (string command in commands) Player.Command(command);
     }
 
+    /// <summary>What the code logs to standard output while it runs.</summary>
+    public static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    /// <summary>Runs frames, in real time, until the condition holds or the seconds are up.</summary>
+    public static bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float waited = 0; waited < seconds && !condition(); waited += 0.1f) Player.Wait(0.1f);
+        return condition();
+    }
+
     public static T Get<T>(string path) => Player.Find(path).GetComponent<T>();
 
     public static bool Hidden(string path) => Player.Find(path).transform.localPosition.x == -10000;

@@ -22,10 +22,45 @@ public class StoreTests
         Assert.True(utilsDB.setDBStringDataByKey("test_str", "b"));
         Assert.Equal("b", utilsDB.getDBStringDataByKey("test_str", "x"));
 
+        Assert.Equal("{}", utilsDB.getDBJsonDataByKey("test_json", "{}"));
+        Assert.True(utilsDB.setDBJsonDataByKey("test_json", "{\"a\":[1,2]}"));
+        Assert.Equal("{\"a\":[1,2]}", utilsDB.getDBJsonDataByKey("test_json", "{}"));
+
         // A key stored under another type gives the default on get and false on set.
         Assert.False(utilsDB.getDBBoolDataByKey("test_int", false));
         Assert.False(utilsDB.setDBBoolDataByKey("test_int", true));
         Assert.Equal(9, utilsDB.getDBIntDataByKey("test_int", 0));
+    }
+
+    [Fact]
+    public void SceneProgressIsGroupedWithItsFlagsAndUpdatesAreReadBack()
+    {
+        List<ScenePageCellGroupItemData> groups = utilsDB.getScenePageCellGroupDataByDB();
+        Assert.Equal(new[] { "Relax Your Mind", "Deep Sea", "Coming Soon" }, groups.Select(g => g.name));
+        Assert.Equal(new[] { "Forest", "Lake", "Mountain" }, groups[0].datas.Select(d => d.name));
+        Assert.Equal(new[] { true, false, false }, groups[0].datas.Select(d => d.isSelect));
+        Assert.Equal(new[] { false, false, true }, groups[0].datas.Select(d => d.isLock));
+        Assert.Empty(groups[2].datas);
+
+        ScenePageCellItemData selected = utilsDB.getNowSelectScenePageItem();
+        Assert.Equal((1, "Forest", 12, 12, true), (selected.gid, selected.name, selected.jindu, selected.jindumax, selected.isSelect));
+
+        ScenePageCellItemData lake = groups[0].datas[1];
+        try
+        {
+            lake.jindu = 6;
+            lake.isLock = true;
+            Assert.True(utilsDB.updateScenPageItemByDB(2, lake));
+            Assert.False(utilsDB.updateScenPageItemByDB(99, lake));
+            ScenePageCellItemData read = utilsDB.getScenePageCellGroupDataByDB()[0].datas[1];
+            Assert.Equal((6, true), (read.jindu, read.isLock));
+        }
+        finally
+        {
+            lake.jindu = 5;
+            lake.isLock = false;
+            utilsDB.updateScenPageItemByDB(2, lake);
+        }
     }
 
     [Fact]

@@ -39,7 +39,7 @@ void Answer(HttpListenerContext context)
     if (path == "/app/v1/game/ts/tagList")
     {
         string tag = context.Request.QueryString["tag"];
-        if (tag == null || !int.TryParse(context.Request.QueryString["page"], out int page) || page < 1)
+        if (string.IsNullOrEmpty(tag) || !int.TryParse(context.Request.QueryString["page"], out int page) || page < 1)
         {
             Send(context, 400, "application/json", Encoding.UTF8.GetBytes("{\"status\":400,\"msg\":\"tag and page are required\"}"));
             return;

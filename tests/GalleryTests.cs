@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Setup;
+
+/// <summary>
+/// Needs stubs/GameServer running on its default address, as .ci/run starts it.
+/// </summary>
+public class GalleryTests
+{
+    const string gallery = "Canvas/salaScene_pages/gallery";
+    const string cells = gallery + "/imageView/content";
+
+    class Listener : MonoBehaviour, IEventHandler
+    {
+        public List<Object> got;
+        public void onEventHandler(string eventName, List<Object> uobjects, List<object> objects) => got = uobjects;
+    }
+
+    static void OpenGallery()
+    {
+        Player.paced = true;
+        Run("scene hallScene", "wait 0.1", "click Canvas/salaScene_bottom/gallery");
+    }
+
+    static int Loaded()
+    {
+        int loaded = 0;
+        Transform content = Player.Find(cells).transform;
+        for (int i = 0; i < content.childCount; i++)
+            if (content.GetChild(i).Find("img").GetComponent<Image>().sprite != null) loaded++;
+        return loaded;
+    }
+
+    [Fact]
+    public void GalleryLoadsThePicturesOfTheChosenLabel()
+    {
+        try
+        {
+            OpenGallery();
+            Assert.True(WaitFor(() => Player.Find(cells).transform.childCount == 20 && Loaded() == 20, 20));
+            Assert.Equal("All", Get<TextMeshProUGUI>(gallery + "/labels/content/auto_title_0/title").text);
+            Assert.False(Get<Button>(gallery + "/labels/content/auto_title_0/hidBtn").interactable);
+
+            // The first three pictures share the first one's day and get the badge.
+            for (int i = 0; i < 5; i++)
+            {
+                string cell = cells + "/auto_title_" + i;
+                Assert.Equal(i < 3, Player.Find(cell + "/imgflg").activeSelf);
+                if (i < 3) Assert.Equal(40, Get<Image>(cell + "/imgflg").sprite.texture.width);
+            }
+            Assert.Equal(new[] { "", "Bonus", "Special" }, new[] { 3, 4, 6 }.Select(i => Get<TextMeshProUGUI>(cells + "/auto_title_" + i + "/extflg").text));
+            Assert.True(File.Exists(Application.dataPath + "/Resources/temps/net_1001.png"));
+
+            var listener = new GameObject("listener").AddComponent<Listener>();
+            utilsTools.onEvent(listener, "selectImageItem");
+            Run("click " + cells + "/auto_title_1");
+            Assert.Same(Get<Image>(cells + "/auto_title_1/img"), Assert.Single(listener.got));
+
+            Run("click " + gallery + "/labels/content/auto_title_1/hidBtn");
+            Assert.Equal(0, Player.Find(cells).transform.childCount);
+            Assert.True(WaitFor(() => Player.Find(cells).transform.childCount == 11 && Loaded() == 11, 20));
+            Assert.False(Get<Button>(gallery + "/labels/content/auto_title_1/hidBtn").interactable);
+        }
+        finally
+        {
+            Player.paced = false;
+        }
+    }
+
+    [Fact]
+    public void AReplyWhoseStatusIsNot200AppendsNothing()
+    {
+        try
+        {
+            OpenGallery();
+            Assert.True(WaitFor(() => Player.Find(cells).transform.childCount == 20, 20));
+            string log = Logged(() =>
+            {
+                utilsTools.sendEventObjects("setImageViewLable", new List<object> { "" });
+                WaitFor(() => false, 1);
+            });
+            Assert.Contains("\"status\":400", log);
+            Assert.Equal(0, Player.Find(cells).transform.childCount);
+        }
+        finally
+        {
+            Player.paced = false;
+        }
+    }
+
+    [Fact]
+    public void TestCellDownloadsThePictureForItsId()
+    {
+        Player.paced = true;
+        Run("scene testScene");
+        string file = Application.dataPath + "/Resources/1002.png";
+        Get<testGridItem>("Canvas/gridItem").setData(new netLableImageItem { id = 1002 });
+        Assert.True(WaitFor(() => File.Exists(file), 10));
+        Player.paced = false;
+    }
+}
