@@ -16,6 +16,7 @@ public class salaScene_ImageView : gridView, IEventHandler
     /// Maps an item id to its index in datas, so a repeated id replaces the old entry in place.
     /// </summary>
     private Dictionary<long, int> checkId = new Dictionary<long, int>();
+    // The default of the setting tagListUrl, which the shipped tsmi.db points at the picture server.
     private const string urlRoot = "http://203.0.113.10:19897/app/v1/game/ts/tagList";
     private long newDateImg = 0;
     void Start()

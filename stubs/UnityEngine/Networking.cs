@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
         public string text => data == null ? null : Encoding.UTF8.GetString(data);
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
@@ -50,7 +50,5 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
         }
-
-        public void Dispose() { }
     }
 }
