@@ -15,12 +15,6 @@ public class GalleryTests
     const string gallery = "Canvas/salaScene_pages/gallery";
     const string cells = gallery + "/imageView/content";
 
-    class Listener : MonoBehaviour, IEventHandler
-    {
-        public List<Object> got;
-        public void onEventHandler(string eventName, List<Object> uobjects, List<object> objects) => got = uobjects;
-    }
-
     static void OpenGallery()
     {
         Player.paced = true;
@@ -59,7 +53,7 @@ public class GalleryTests
             var listener = new GameObject("listener").AddComponent<Listener>();
             utilsTools.onEvent(listener, "selectImageItem");
             Run("click " + cells + "/auto_title_1");
-            Assert.Same(Get<Image>(cells + "/auto_title_1/img"), Assert.Single(listener.got));
+            Assert.Same(Get<Image>(cells + "/auto_title_1/img"), Assert.Single(listener.uobjects));
 
             Run("click " + gallery + "/labels/content/auto_title_1/hidBtn");
             Assert.Equal(0, Player.Find(cells).transform.childCount);

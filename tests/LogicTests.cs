@@ -89,12 +89,6 @@ public class LogicTests
         Assert.Equal(3 * 86400000L, utilsTools.GetTimeMillisecondsByDateTime(new DateTime(day.Year, day.Month, day.Day)));
     }
 
-    class Listener : MonoBehaviour, IEventHandler
-    {
-        public List<string> got = new List<string>();
-        public void onEventHandler(string eventName, List<UnityEngine.Object> uobjects, List<object> objects) => got.Add(eventName + objects?[0]);
-    }
-
     [Fact]
     public void EventsReachLiveHandlersUntilUnregistered()
     {

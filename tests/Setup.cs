@@ -1,10 +1,24 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Records the events it gets.</summary>
+class Listener : MonoBehaviour, IEventHandler
+{
+    public List<string> got = new List<string>();
+    public List<UnityEngine.Object> uobjects;
+
+    public void onEventHandler(string eventName, List<UnityEngine.Object> uobjects, List<object> objects)
+    {
+        got.Add(eventName + objects?[0]);
+        this.uobjects = uobjects;
+    }
+}
 
 static class Setup
 {
