@@ -62,7 +62,7 @@ public static class Scenes
     static void StartScene()
     {
         GameObject start = Node(null, "start", typeof(Image), typeof(testBehaviourScript));
-        start.GetComponent<Image>().sprite = Picture("leidianjiangjun.jpeg");
+        start.GetComponent<Image>().sprite = Picture("leidianjiangjun");
         start.AddComponent<Button>().onClick.AddListener(start.GetComponent<testBehaviourScript>().onTouchClick);
     }
 

@@ -14,7 +14,7 @@ public class testBehaviourScript : MonoBehaviour
         Debug.Log("11111111111111");
         // Used only for its width and height; LoadImage below resizes t to the file's own size
         // anyway.
-        Texture2D texture = Resources.Load<Texture2D>("leidianjiangjun.jpeg");
+        Texture2D texture = Resources.Load<Texture2D>("leidianjiangjun");
 
         // A relative path, resolved against the process working directory, not against Resources.
         FileStream fs = File.OpenRead("leidianjiangjun.jpeg");

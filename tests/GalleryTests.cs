@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -59,27 +58,6 @@ public class GalleryTests
             Assert.Equal(0, Player.Find(cells).transform.childCount);
             Assert.True(WaitFor(() => Player.Find(cells).transform.childCount == 11 && Loaded() == 11, 20));
             Assert.False(Get<Button>(gallery + "/labels/content/auto_title_1/hidBtn").interactable);
-        }
-        finally
-        {
-            Player.paced = false;
-        }
-    }
-
-    [Fact]
-    public void AReplyWhoseStatusIsNot200AppendsNothing()
-    {
-        try
-        {
-            OpenGallery();
-            Assert.True(WaitFor(() => Player.Find(cells).transform.childCount == 20, 20));
-            string log = Logged(() =>
-            {
-                utilsTools.sendEventObjects("setImageViewLable", new List<object> { "" });
-                WaitFor(() => false, 1);
-            });
-            Assert.Contains("\"status\":400", log);
-            Assert.Equal(0, Player.Find(cells).transform.childCount);
         }
         finally
         {

@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && this == null;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;

@@ -95,7 +95,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, GameObject> loaded = new Dictionary<string, GameObject>();
 
-        /// <summary>A prefab the host registered, or a picture under Assets/Resources.</summary>
+        /// <summary>A prefab the host registered, or a picture under Assets/Resources named without its extension.</summary>
         public static T Load<T>(string path) where T : Object
         {
             if (typeof(T) == typeof(GameObject))
@@ -110,7 +110,7 @@ namespace UnityEngine
                 }
                 return prefab as T;
             }
-            foreach (string ext in new[] { "", ".png", ".jpg", ".jpeg" })
+            foreach (string ext in new[] { ".png", ".jpg", ".jpeg" })
             {
                 string file = Path.Combine(Application.dataPath, "Resources", path + ext);
                 if (!File.Exists(file)) continue;
