@@ -244,6 +244,7 @@ public class DigitMatrix
             Data[r, x] = newValue;//填充该点
             ++x;
         }
+        int right = x;
         //向左扫描直到遇到边界或者填充色
         x = c - 1;
         while (x >= 0 && Data[r, x] == oldValue)
@@ -251,12 +252,13 @@ public class DigitMatrix
             Data[r, x] = newValue;//填充该点
             --x;
         }
+        int left = x;
 
         //向右遍历像素获得在上一行的分割线
         x = c;//重置x值
-        // Each filled cell is checked against the row above. Recursing fills that neighbour's
-        // whole run, so later cells of the same run no longer match.
-        while (x < ColumnCount && Data[r, x] == newValue)
+        // Each cell of the run just filled, between left and right, is checked against the row
+        // above. Recursing fills that neighbour's whole run, so later cells of it no longer match.
+        while (x < right)
         {
             //查看下方是否存在与原色相同的像素点
             if (r > 0 && Data[r - 1, x] == oldValue)
@@ -268,7 +270,7 @@ public class DigitMatrix
 
         //向左遍历像素获得在上一行的分割线
         x = c - 1;//重置x值
-        while (x >= 0 && Data[r, x] == newValue)
+        while (x > left)
         {
             //查看下方是否存在与原色相同的象素点
             if (r > 0 && Data[r - 1, x] == oldValue)
@@ -280,7 +282,7 @@ public class DigitMatrix
 
         //向右遍历像素获得在上一行的分割线
         x = c;//重置x值
-        while (x < ColumnCount && Data[r, x] == newValue)
+        while (x < right)
         {
             //查看下方是否存在与原色相同的象素点
             if (r < RowCount-1 && Data[r + 1, x] == oldValue)
@@ -293,7 +295,7 @@ public class DigitMatrix
         //向左遍历像素获得在上一行的分割线
         x = c - 1;//重置x值
 
-        while (x >= 0 && Data[r, x] == newValue)
+        while (x > left)
         {
             //查看下方是否存在与原色相同的象素点
             if (r < RowCount - 1&& Data[r + 1, x] == oldValue)
@@ -329,6 +331,8 @@ public class DigitMatrix
                 r = stackRow.Count > 0 ? stackRow.Pop() : -1;
                 if (r == -1) return;
                 c = stackColumn.Count > 0 ? stackColumn.Pop() : -1;
+                // A seed that doesn't hold oldValue starts no run.
+                if (Data[r, c] != oldValue) continue;
 
                 int xLeft = c;//保存当前行向左填充的最远范围
 

@@ -114,8 +114,10 @@ public class SqlHelper
     public SqliteDataReader ExecuteQuery(string sqlQuery)
     {
 
-        // Overwrites dbCommand and dbReader without disposing the previous ones; the returned
-        // reader is the same object SqliteDataToList reads from.
+        // The previous command and reader are disposed before being replaced; the returned reader
+        // is the same object SqliteDataToList reads from.
+        dbReader?.Dispose();
+        dbCommand?.Dispose();
         dbCommand = dbConnection.CreateCommand();
         dbCommand.CommandText = sqlQuery;
         dbReader = dbCommand.ExecuteReader();
@@ -192,7 +194,7 @@ public class SqlHelper
     /// Read the SQLite database data as a list.
     ///</summary>
     /// <returns>
-    /// if null, that means has some error.
+    /// One dictionary per row; a NULL column gives null.
     /// </returns>
     public List<Dictionary<string, object>> SqliteDataToList()
     {
@@ -207,11 +209,10 @@ public class SqlHelper
             {
                 var name_ = dbReader.GetName(i);
                 var type_ = dbReader.GetFieldType(i);
-                // Any NULL column aborts the whole read and returns null, dropping rows already
-                // collected; callers treat null as an error.
                 if (dbReader.IsDBNull(i))
                 {
-                    return null;
+                    dict.Add(name_, null);
+                    continue;
                 }
 
                 if (type_ == typeof(string))
@@ -233,10 +234,9 @@ public class SqlHelper
                 }
                 else if (type_ == typeof(byte[]))
                 {
-                    // Blob columns are copied into a fixed 1024-byte buffer: longer blobs are
-                    // truncated and shorter ones are padded with zero bytes.
-                    byte[] reads = new byte[1024];
-                    dbReader.GetBytes(i, 0, reads, 0, 1024);
+                    // A null buffer asks for the blob's length.
+                    byte[] reads = new byte[dbReader.GetBytes(i, 0, null, 0, 0)];
+                    dbReader.GetBytes(i, 0, reads, 0, reads.Length);
                     dict.Add(name_, reads);
                 }
                 else if (type_ == typeof(decimal))
@@ -360,12 +360,12 @@ public class SqlHelper
         // if you want to delete a row
         // delete from table_name where columns[0] = colsvalues[0]
         string query;
-        // Extra conditions are joined with OR, not AND, so a row matching any one column and value
-        // pair is deleted.
+        // Extra conditions are joined with AND, so only a row matching every column and value pair
+        // is deleted.
         query = "DELETE FROM " + tableName + " WHERE " + cols[0] + " = " + colsvalues[0];
         for (int i = 1; i < colsvalues.Length; ++i)
         {
-            query += " or " + cols[i] + " = " + colsvalues[i];
+            query += " and " + cols[i] + " = " + colsvalues[i];
         }
 
         return ExecuteQuery(query);

@@ -91,12 +91,15 @@ public class imageItem : MonoBehaviour
         utilsTools.httpDOWNIMG(this, url, "Resources/" + localpath, (id, url, isOk, imgdata) => { this.onLoadImageHandler(url, localpath, isOk, imgdata); return 0; });
     }
 
-    public void onLoadImageHandler(string url, string localpath, bool isOk, object imgdata)
+    public void onLoadImageHandler(string url, string localpath, bool isOk, object imgdata, int tries = 1)
     {
-        // Retries with no limit or delay for as long as the download keeps failing.
+        // A download for a picture this item no longer shows is dropped.
+        if (!localpath.Equals("temps/net_" + this.netdata.id + ".png")) return;
+        // A failed download is tried again, up to three tries in all.
         if (!isOk)
         {
-            utilsTools.httpDOWNIMG(this, url, "Resources/" + localpath, (id, url, isOk, imgdata) => { this.onLoadImageHandler(url, localpath, isOk, imgdata); return 0; });
+            if (tries < 3)
+                utilsTools.httpDOWNIMG(this, url, "Resources/" + localpath, (id, url, isOk, imgdata) => { this.onLoadImageHandler(url, localpath, isOk, imgdata, tries + 1); return 0; });
         }
         else
         {

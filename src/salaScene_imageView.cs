@@ -65,10 +65,12 @@ public class salaScene_ImageView : gridView, IEventHandler
         utilsTools.httpGET(this, utilsDB.getDBStringDataByKey("tagListUrl", urlRoot),datas,true, (string id, string url, bool isOk, object data) =>
         {
             Debug.Log(url+">>>>>" + data);
-            netLabelData labeldata = JsonUtility.FromJson<netLabelData>(data as string);
-            // The callback returns 1 when status is not 200 or the result or data is missing, and
-            // 0 otherwise.
-            if (labeldata.status == 200)
+            // A reply for a label that is no longer shown is dropped.
+            if (!name.Equals(nowUseLableName)) return 1;
+            netLabelData labeldata = isOk ? JsonUtility.FromJson<netLabelData>(data as string) : null;
+            // The callback returns 1 when the request failed, the reply is empty, status is not 200
+            // or the result or data is missing, and 0 otherwise.
+            if (labeldata != null && labeldata.status == 200)
             {
                 if (labeldata.result == null || labeldata.result.data == null) return 1;
                 // The page is appended from an update timer, not inside the HTTP callback.

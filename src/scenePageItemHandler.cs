@@ -177,13 +177,14 @@ public class scenePageItemHandler : MonoBehaviour
         }
     }
 
-    void onLoadImageHandler(Image img,String url,String localpath,Boolean isOk,System.Object imgdata)
+    void onLoadImageHandler(Image img,String url,String localpath,Boolean isOk,System.Object imgdata,int tries = 1)
     {
-        // A failed download is requested again at once with the same url and path, and this
-        // repeats until one succeeds.
+        // A failed download is requested again with the same url and path, up to three tries in
+        // all.
         if(!isOk)
         {
-            utilsTools.httpDOWNIMG(this, url, localpath, (id, url, isOk, imgdata) => { onLoadImageHandler(img, url, localpath, isOk, imgdata); return 0; });
+            if (tries < 3)
+                utilsTools.httpDOWNIMG(this, url, localpath, (id, url, isOk, imgdata) => { onLoadImageHandler(img, url, localpath, isOk, imgdata, tries + 1); return 0; });
             return;
         }
 
@@ -222,8 +223,8 @@ public class scenePageItemHandler : MonoBehaviour
                 setPace(groupTransform, jindu, jinduMax);
                 if (jindu != jinduMax)
                 {
-                    // Unfinished cells never show the selection flag.
-                    groupTransform.Find("showMax/selectFlg").gameObject.SetActive(false);
+                    // Unfinished cells never show the selection flag or frame.
+                    setSelect(groupTransform, false);
                 }
                 else
                 {

@@ -118,8 +118,8 @@ public class tempzhangs : MonoBehaviour
     private DigitMatrix dm = null;
     
     /// <summary>
-    /// Flags each pixel: -99 for fully transparent, 1 for near-white (red and green above 0.95,
-    /// blue not checked), -100 for any other opaque pixel.
+    /// Flags each pixel: -99 for fully transparent, 1 for near-white (red, green and blue above
+    /// 0.95), -100 for any other opaque pixel.
     /// </summary>
     private void clearFlgs(int startx, int starty, int w, int h, short val)
     {
@@ -140,9 +140,8 @@ public class tempzhangs : MonoBehaviour
                 }
                 else
                 {
-                    // A pixel with r 0.96, g 0.97, b 0.10 still counts as white here and is forced
-                    // to pure white.
-                    if (c.r > 0.95 && c.g > 0.95)
+                    // A near-white pixel is forced to pure white.
+                    if (c.r > 0.95 && c.g > 0.95 && c.b > 0.95)
                     {
                         c.r = 1;
                         c.g = 1;

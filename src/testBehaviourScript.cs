@@ -17,7 +17,7 @@ public class testBehaviourScript : MonoBehaviour
         Texture2D texture = Resources.Load<Texture2D>("leidianjiangjun");
 
         // A relative path, resolved against the process working directory, not against Resources.
-        FileStream fs = File.OpenRead("leidianjiangjun.jpeg");
+        using FileStream fs = File.OpenRead("leidianjiangjun.jpeg");
         fs.Seek(0, SeekOrigin.Begin);
         var bytes = new byte[fs.Length];
         fs.Read(bytes, 0, (int)fs.Length);

@@ -60,8 +60,7 @@ public class utilsTools
         }
 
         logicUserDataData.setData(key, value);
-        // Always returns false even when the value was stored.
-        return false;
+        return true;
     }
 
     /// <summary>
@@ -257,8 +256,8 @@ public class utilsTools
     /// <returns></returns>
     public static long GetTimeMillisecondsByDateTime(DateTime dt)
     {
-        // Unspecified kind is treated as local by ToUniversalTime, which reverses that offset.
-        TimeSpan ts = dt.ToUniversalTime() - new DateTime(1970, 1, 1);
+        // dt is read as UTC+8, as GetDateTimeMilliseconds gives it, whatever the device's zone.
+        TimeSpan ts = dt - new DateTime(1970, 1, 1, 8, 0, 0);
         return (long)ts.TotalMilliseconds;
     }
 

@@ -58,11 +58,54 @@ public class GalleryTests
             Assert.Equal(0, Player.Find(cells).transform.childCount);
             Assert.True(WaitFor(() => Player.Find(cells).transform.childCount == 11 && Loaded() == 11, 20));
             Assert.False(Get<Button>(gallery + "/labels/content/auto_title_1/hidBtn").interactable);
+
+            // A reply for a label left before it arrived is dropped.
+            Run("click " + gallery + "/labels/content/auto_title_0/hidBtn", "click " + gallery + "/labels/content/auto_title_1/hidBtn");
+            Assert.True(WaitFor(() => Loaded() == 11, 20));
+            Player.Wait(0.5f);
+            Assert.Equal(11, Player.Find(cells).transform.childCount);
         }
         finally
         {
             Player.paced = false;
         }
+    }
+
+    [Fact]
+    public void AFailedListRequestLeavesTheGalleryEmpty()
+    {
+        string address = utilsDB.getDBStringDataByKey("tagListUrl", "");
+        utilsDB.setDBStringDataByKey("tagListUrl", "http://127.0.0.1:6921/none");
+        try
+        {
+            string log = Logged(() => { OpenGallery(); Player.Wait(0.5f); });
+            Assert.Contains("HTTP/1.1 404", log);
+            Assert.DoesNotContain("Exception", log);
+            Assert.Equal(0, Player.Find(cells).transform.childCount);
+        }
+        finally
+        {
+            utilsDB.setDBStringDataByKey("tagListUrl", address);
+            Player.paced = false;
+        }
+    }
+
+    [Fact]
+    public void FailedPictureDownloadsStopAfterThreeTries()
+    {
+        Player.paced = true;
+        Player.LoadScene("blank");
+        var item = Object.Instantiate(Resources.Load<GameObject>("perfabs/imageItem")).GetComponent<imageItem>();
+        var page = Object.Instantiate(Resources.Load<GameObject>("perfabs/scenePageItem1")).GetComponent<scenePageItemHandler>();
+        string log = Logged(() =>
+        {
+            item.setData(new netLableImageItem { id = 9999, tags = "" });
+            page.loadSceneImg(page.transform.Find("group1"), "http://127.0.0.1:6921/tempImgs/none.png", "none");
+            Player.Wait(3);
+        });
+        Player.paced = false;
+        Assert.Equal(3, log.Split("9999.png HTTP/1.1 404").Length - 1);
+        Assert.Equal(3, log.Split("none.png HTTP/1.1 404").Length - 1);
     }
 
     [Fact]

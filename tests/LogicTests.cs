@@ -51,6 +51,21 @@ public class LogicTests
     }
 
     [Fact]
+    public void ScanLineFillsStayInsideTheSeedRegion()
+    {
+        // (0, 2) touches the seed's run only through cells that already hold the new value.
+        DigitMatrix m = new DigitMatrix(2, 3);
+        m.Data[0, 0] = m.Data[0, 1] = 9;
+        m.Data[1, 1] = m.Data[1, 2] = 1;
+        m.FloodFillScanRowColumn(1, 0, 1, 0);
+        Assert.Equal("990\n111\n", m.ToString().Replace("\r", ""));
+
+        // A seed that doesn't hold the old value fills nothing.
+        m.FloodFillScanRowColumnWithStack(0, 1, 1, 0);
+        Assert.Equal("990\n111\n", m.ToString().Replace("\r", ""));
+    }
+
+    [Fact]
     public void FloodFill8PausesWhenItsCallbackSaysSo()
     {
         DigitMatrix m = Grid();
@@ -83,10 +98,11 @@ public class LogicTests
     [Fact]
     public void TimeHelpersGiveTheMidnightThatTheGalleryMarksNewFrom()
     {
-        // 3 days and 2 hours after the epoch, read at UTC+8, is 10:00 on 4 January 1970.
+        // 3 days and 2 hours after the epoch, read at UTC+8, is 10:00 on 4 January 1970, and that
+        // day's midnight at UTC+8 is 8 hours before 4 January UTC, on a device in any zone.
         DateTime day = utilsTools.GetDateTimeMilliseconds(3 * 86400000L + 7200000);
         Assert.Equal(new DateTime(1970, 1, 4, 10, 0, 0), day);
-        Assert.Equal(3 * 86400000L, utilsTools.GetTimeMillisecondsByDateTime(new DateTime(day.Year, day.Month, day.Day)));
+        Assert.Equal(3 * 86400000L - 8 * 3600000, utilsTools.GetTimeMillisecondsByDateTime(new DateTime(day.Year, day.Month, day.Day)));
     }
 
     [Fact]

@@ -73,7 +73,7 @@ public class StoreTests
         db.InsertInto("items", new object[] { 3, "c", 30 });
 
         db.ReadFullTable("items");
-        Assert.Null(db.SqliteDataToList());  // row 2's score is NULL
+        Assert.Null(db.SqliteDataToList()[1]["score"]);  // row 2's score is NULL
         db.ReadSpecificData("items", "name", "'O''Neil'");
         Assert.Equal(10L, db.SqliteDataToList().Single()["score"]);
 
@@ -81,13 +81,12 @@ public class StoreTests
         Assert.True(db.ExitItem("items", "score", "11"));
         Assert.False(db.ExitItem("items", "score", "10"));
 
+        // Only rows that match every pair are deleted.
         db.Delete("items", new[] { "id", "name" }, new object[] { 1, "c" });
-        db.ReadFullTable("items");
-        Assert.Null(db.SqliteDataToList());
-        db.ReadSpecificData("items", "id", "2");
-        Assert.Null(db.SqliteDataToList());
+        Assert.True(db.ExitItem("items", "id", "1"));
+        db.Delete("items", new[] { "id", "name" }, new object[] { 1, "O'Neil" });
         Assert.False(db.ExitItem("items", "id", "1"));
-        Assert.False(db.ExitItem("items", "id", "3"));
+        Assert.True(db.ExitItem("items", "id", "3"));
 
         Assert.Throws<SqliteException>(() => db.CreateTable("t", new[] { "a" }, new[] { "text", "text" }));
         Assert.Throws<SqliteException>(() => db.InsertIntoSpecific("items", new[] { "id" }, new object[] { 1, 2 }));
@@ -108,9 +107,7 @@ public class StoreTests
         Assert.Equal(6L, row["n"]);
         Assert.Equal(true, row["b"]);
         Assert.Equal((byte)7, row["t"]);
-        var blob = (byte[])row["bl"];
-        Assert.Equal(1024, blob.Length);
-        Assert.Equal(new byte[] { 1, 2, 0 }, blob.Take(3));
+        Assert.Equal(new byte[] { 1, 2 }, row["bl"]);
         Assert.Equal(1.5m, row["d"]);
         Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 5), row["dt"]);
     }
