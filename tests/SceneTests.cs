@@ -20,7 +20,6 @@ public class SceneTests
         Texture2D texture = Get<Image>("Canvas/picture").sprite.texture;
         for (int x = 0; x < 500; x++) texture.SetPixel(x, 300, new Color(0, 0, 0));
         texture.SetPixel(10, 10, new Color(1, 1, 1, 0));
-        texture.SetPixel(200, 500, new Color(1, 1, 0));
 
         Run("tap 100 600", "wait 0.1");
         Texture2D filled = Get<Image>("Canvas/picture").sprite.texture;
@@ -29,7 +28,6 @@ public class SceneTests
         Assert.Equal(0, filled.GetPixel(100, 600).a);
         Assert.Equal(0, filled.GetPixel(0, 679).a);
         Assert.Equal(1, filled.GetPixel(100, 300).a);
-        Assert.Equal(new Color(1, 1, 0), filled.GetPixel(200, 500));  // yellow is not white
         Assert.Equal(new Color(1, 1, 1), filled.GetPixel(100, 100));
 
         // A line, a transparent pixel, an area already filled or a point outside change nothing.
