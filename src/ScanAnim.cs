@@ -3,7 +3,7 @@ using UnityEngine;
 public class ScanAnim : MonoBehaviour
 {
     private Material myMat;
-    private bool flag;
+    private bool isShrinking;
     public float scanSpeed = 1;
 
 
@@ -15,7 +15,7 @@ public class ScanAnim : MonoBehaviour
         myMat = GetComponent<MeshRenderer>().material;
         float _maxAngle = myMat.GetFloat("_DeltaAngle");
         // The sweep starts at _DeltaAngle, rises by scanSpeed per frame to 180, then falls back to
-        // _DeltaAngle. A true flag means it is shrinking, and the speed depends on the frame rate.
+        // _DeltaAngle. The speed depends on the frame rate.
         myMat.SetFloat("_MaxAngle", _maxAngle);
     }
 
@@ -23,20 +23,20 @@ public class ScanAnim : MonoBehaviour
     void Update()
     {
         float maxAngle = myMat.GetFloat("_MaxAngle");
-        if (maxAngle < 180 && !flag)
+        if (maxAngle < 180 && !isShrinking)
         {
             myMat.SetFloat("_MaxAngle", maxAngle + scanSpeed);
             if (maxAngle + scanSpeed >= 180)
             {
-                flag = !flag;
+                isShrinking = !isShrinking;
             }
         }
-        else if (maxAngle > 0 && flag)
+        else if (maxAngle > 0 && isShrinking)
         {
             myMat.SetFloat("_MaxAngle", maxAngle - scanSpeed);
             if (maxAngle - scanSpeed <= myMat.GetFloat("_DeltaAngle"))
             {
-                flag = !flag;
+                isShrinking = !isShrinking;
             }
         }
     }

@@ -32,8 +32,8 @@ public class feedbackPageHandler : MonoBehaviour, IEventHandler
     {
         // Recomputed every frame. Submit stays disabled until a topic toggle is on and the
         // description is not empty. The contact field is optional.
-        Transform transform1 = transform.Find("submit");
-        Button button = transform1.GetComponent<Button>();
+        Transform submit = transform.Find("submit");
+        Button button = submit.GetComponent<Button>();
         button.interactable = false;
         int idx = getSelectTopic();
         if (idx < 0) return;
@@ -65,13 +65,13 @@ public class feedbackPageHandler : MonoBehaviour, IEventHandler
         // "1".
         datas.Add("type", (getSelectTopic() + 1).ToString());
 
-        string logo = "dict{";
+        string log = "dict{";
         foreach (var item in datas)
         {
-            logo += item.Key + "=" + item.Value.ToString();
+            log += item.Key + "=" + item.Value.ToString();
         }
 
-        Debug.Log("datas = " + logo);
+        Debug.Log("datas = " + log);
         onBack();
     }
 

@@ -139,8 +139,8 @@ public class salaScene_ImageView : gridView, IEventHandler
         // The grid is rebuilt with the full accumulated count each time.
         setData(datas.Count, (GameObject itemObj, int idx, ListViewBackTypeEnum type) => {
             netLableImageItem item = datas[idx];
-            imageItem gObject = itemObj.GetComponent<imageItem>();
-            gObject.setData(item);
+            imageItem cell = itemObj.GetComponent<imageItem>();
+            cell.setData(item);
         });
     }
 }

@@ -49,9 +49,9 @@ public class scenePageItemHandler : MonoBehaviour
             utilsTools.setUserData(btn.gameObject, "idx", i);
             var onb=new Button.ButtonClickedEvent();
             onb.AddListener(() => {
-                int idxxx = 0;
-                utilsTools.getUserData<int>(btn.gameObject, "idx", out idxxx, 0);
-                onClickArea(idxxx, btn.gameObject,groupTransform.Find("showMax/showImg").gameObject);
+                int idx = 0;
+                utilsTools.getUserData<int>(btn.gameObject, "idx", out idx, 0);
+                onClickArea(idx, btn.gameObject,groupTransform.Find("showMax/showImg").gameObject);
             });
             // Assigning a new event replaces the whole onClick, dropping any listeners set in the
             // inspector.
@@ -159,13 +159,13 @@ public class scenePageItemHandler : MonoBehaviour
         
        // path needs at least 3 characters or Substring throws. The prefix "xxx" keeps the current
        // image, "htt" downloads it, and anything else loads from a local path.
-       var getPageImgPrefix= path.Substring(0,3);
+       var prefix= path.Substring(0,3);
         var img= groupTransform.Find("showMax/showImg").GetComponent<Image>(); 
-        if(getPageImgPrefix.Equals("xxx"))
+        if(prefix.Equals("xxx"))
         {
 
             return;
-        }else if(getPageImgPrefix.Equals("htt"))
+        }else if(prefix.Equals("htt"))
         {
             // The download target is keyed by name, so cells with the same name share one file.
             String localpath = "Resources/temps/"+name+".png";

@@ -224,7 +224,7 @@ public class tempzhangs : MonoBehaviour
             color = getColor(x1, y1);
 
 
-            CaculateVector2(x1, y1);
+            fillRegion(x1, y1);
         }
     }
 
@@ -232,7 +232,7 @@ public class tempzhangs : MonoBehaviour
     int lastOperX = 0;
     int lastOperY = 0;
 
-    void CaculateVector2(int x, int y)
+    void fillRegion(int x, int y)
     {
         // Only cells flagged 1 (white) start a fill; taps on lines or transparent pixels do
         // nothing.

@@ -101,8 +101,8 @@ public class utilsDB
                 return false;
             }
             string[] column = new string[1] { "value" };
-            object[] value2 = new object[1] { value.ToString() };
-            db.UpdateInto("hashkvs", column, value2, "key", key);
+            object[] values = new object[1] { value.ToString() };
+            db.UpdateInto("hashkvs", column, values, "key", key);
         }
         else
         {
@@ -183,9 +183,9 @@ public class utilsDB
             {
                 gtitelIdx = rets.Count;
                 keyGTitleToGTitelItemIdx.Add(gtitle,rets.Count);
-                ScenePageCellGroupItemData size = new ScenePageCellGroupItemData();
-                size.name = gtitle;
-                rets.Add(size);
+                ScenePageCellGroupItemData group = new ScenePageCellGroupItemData();
+                group.name = gtitle;
+                rets.Add(group);
             }
             else
             {

@@ -19,47 +19,47 @@ public class utilsTools
     public static bool addTimer_Sec(GameObject gameObject, string name, timeEventBack back, double intervalLen,
         uint loopRepetitionLen = 1)
     {
-        Itimer logicUserDataData = gameObject.GetComponent<Itimer>();
+        Itimer timer = gameObject.GetComponent<Itimer>();
 
-        if (logicUserDataData == null)
+        if (timer == null)
         {
             gameObject.AddComponent<Itimer>();
-            logicUserDataData = gameObject.GetComponent<Itimer>();
+            timer = gameObject.GetComponent<Itimer>();
         }
 
         // Itimer takes the count of extra repeats, not total runs.
         loopRepetitionLen--;
 
 
-        return logicUserDataData.addTimer_Sec(name, back, intervalLen, loopRepetitionLen);
+        return timer.addTimer_Sec(name, back, intervalLen, loopRepetitionLen);
     }
 
     public static bool addTimer_Update(GameObject gameObject, string name, timeEventBack back, int intervalLen = 0,
         int loopRepetitionLen = 1)
     {
-        Itimer logicUserDataData = gameObject.GetComponent<Itimer>();
+        Itimer timer = gameObject.GetComponent<Itimer>();
 
-        if (logicUserDataData == null)
+        if (timer == null)
         {
             gameObject.AddComponent<Itimer>();
-            logicUserDataData = gameObject.GetComponent<Itimer>();
+            timer = gameObject.GetComponent<Itimer>();
         }
 
         // Same off-by-one as addTimer_Sec, but signed, so 0 becomes -1.
         loopRepetitionLen--;
 
-        return logicUserDataData.addTimer_Update(name, back, intervalLen, loopRepetitionLen);
+        return timer.addTimer_Update(name, back, intervalLen, loopRepetitionLen);
     }
 
     public static bool setUserData(GameObject gameObject, string key, object value)
     {
-        IRunUserData logicUserDataData = gameObject.GetComponent<IRunUserData>();
-        if (logicUserDataData == null)
+        IRunUserData userData = gameObject.GetComponent<IRunUserData>();
+        if (userData == null)
         {
-            logicUserDataData = gameObject.AddComponent<IRunUserData>();
+            userData = gameObject.AddComponent<IRunUserData>();
         }
 
-        logicUserDataData.setData(key, value);
+        userData.setData(key, value);
         return true;
     }
 
@@ -68,15 +68,15 @@ public class utilsTools
     /// </summary>
     public static bool getUserData<T>(GameObject gameObject, string key, out object value, object defvalue)
     {
-        IRunUserData logicUserDataData = gameObject.GetComponent<IRunUserData>();
-        if (logicUserDataData == null)
+        IRunUserData userData = gameObject.GetComponent<IRunUserData>();
+        if (userData == null)
         {
-            logicUserDataData = gameObject.AddComponent<IRunUserData>();
+            userData = gameObject.AddComponent<IRunUserData>();
             value = defvalue;
             return false;
         }
 
-        return logicUserDataData.getUserData<T>(key, out value, defvalue);
+        return userData.getUserData<T>(key, out value, defvalue);
     }
 
     public static bool getUserData<T>(GameObject gameObject, string key, out T value, T defvalue)
@@ -282,10 +282,10 @@ public class utilsTools
         if (!utilsTools.dynamicMount.ContainsKey("commons"))
             return null;
 
-        GameObject dd = utilsTools.dynamicMount["commons"];
+        GameObject commons = utilsTools.dynamicMount["commons"];
 
 
-        Transform total = dd.transform.Find("Total");
+        Transform total = commons.transform.Find("Total");
         totalView totalComponent = null;
         if (total != null)
         {
@@ -296,11 +296,11 @@ public class utilsTools
             ///<summary>加载遮罩对象</summary>
             GameObject effect = GameObject.Instantiate(Resources.Load<GameObject>("perfabs/totalView"));
             effect.name = "Total";
-            effect.transform.GetLocalPositionAndRotation(out Vector3 ddeerw, out Quaternion dfwe);
+            effect.transform.GetLocalPositionAndRotation(out Vector3 position, out Quaternion rotation);
             // The new view is placed at x = 320 before being parented to commons.
-            ddeerw.x = 320;
-            effect.transform.SetLocalPositionAndRotation(ddeerw, dfwe);
-            effect.transform.SetParent(dd.transform);
+            position.x = 320;
+            effect.transform.SetLocalPositionAndRotation(position, rotation);
+            effect.transform.SetParent(commons.transform);
             totalComponent = effect.GetComponent<totalView>();
         }
 
@@ -315,19 +315,19 @@ public class utilsTools
     public static void HideView(GameObject gameObject)
     {
         RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
-        rectTransform.GetLocalPositionAndRotation(out Vector3 ddeerw, out Quaternion dfwe);
+        rectTransform.GetLocalPositionAndRotation(out Vector3 position, out Quaternion rotation);
         // Hiding moves the view off screen instead of deactivating it, so its scripts and timers
         // keep running.
-        ddeerw.x = -10000;
-        rectTransform.SetLocalPositionAndRotation(ddeerw, dfwe);
+        position.x = -10000;
+        rectTransform.SetLocalPositionAndRotation(position, rotation);
     }
 
 
     public static void ShowView(GameObject gameObject)
     {
         RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
-        rectTransform.GetLocalPositionAndRotation(out Vector3 ddeerw, out Quaternion dfwe);
-        ddeerw.x = 0;
-        rectTransform.SetLocalPositionAndRotation(ddeerw, dfwe);
+        rectTransform.GetLocalPositionAndRotation(out Vector3 position, out Quaternion rotation);
+        position.x = 0;
+        rectTransform.SetLocalPositionAndRotation(position, rotation);
     }
 }
