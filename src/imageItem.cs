@@ -76,7 +76,6 @@ public class imageItem : MonoBehaviour
         else
         {
             flgImgS.gameObject.SetActive(false);
-            var tags = this.netdata.tags.Split(",");
             var tag = this.getTextFlgData();
             textFg.text = tag;
         }
@@ -85,9 +84,9 @@ public class imageItem : MonoBehaviour
 
 
         // The cache file and the URL both come from the id, so each picture has one cache file.
-        var localpath = "temps/net_" + (data.id + "") + ".png";
+        var localpath = "temps/net_" + data.id + ".png";
 
-        var url = "http://127.0.0.1:6921/tempImgs/" + (data.id + "") + ".png";
+        var url = "http://127.0.0.1:6921/tempImgs/" + data.id + ".png";
         utilsTools.httpDOWNIMG(this, url, "Resources/" + localpath, (id, url, isOk, imgdata) => { this.onLoadImageHandler(url, localpath, isOk, imgdata); return 0; });
     }
 

@@ -16,8 +16,6 @@ public class labelItem : MonoBehaviour
             this.__title = value;
             var titleObj = transform.Find("title").gameObject;
             titleObj.GetComponent<TMPro.TextMeshProUGUI>().text = __title;
-            var rankectTransForm = titleObj.GetComponent<RectTransform>();
-            var width = rankectTransForm.sizeDelta.x;
         }
         get
         {

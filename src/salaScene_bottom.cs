@@ -67,8 +67,7 @@ public class salaScene_bottom : MonoBehaviour
 
                 buttonClickedEvent.AddListener(() =>
                 {
-                    int i2 = -1;
-                    object outValue = i2;
+                    object outValue;
                     if (utilsTools.getUserData<int>(gobjectItem.gameObject, "soldalix", out outValue, 100000))
                     {
                         selectByIdx((int)outValue);

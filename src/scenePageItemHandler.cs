@@ -215,7 +215,7 @@ public class scenePageItemHandler : MonoBehaviour
             setLock(groupTransform, isLock);
             
             // Locked cells skip the image, progress and name.
-            if (isLock) { }else
+            if (!isLock)
             {
                 loadSceneImg(groupTransform, item.imgPath, item.name);
                 int jindu = item.jindu;

@@ -51,7 +51,7 @@ public class tempzhangs : MonoBehaviour
         // Image's sprite is assigned first; a tap before then builds them in Update instead.
         utilsTools.addTimer_Sec(this.gameObject, "nextFps", (name) => {
             image0 = GetComponent<Image>();
-            clickTexture2D = (Texture2D)image0.sprite.texture;
+            clickTexture2D = image0.sprite.texture;
             dm=new DigitMatrix(clickTexture2D.width, clickTexture2D.height);
 
             // This callback stops the walk (returns true) once more than 2048 cells are visited
@@ -123,7 +123,6 @@ public class tempzhangs : MonoBehaviour
     /// </summary>
     private void clearFlgs(int startx, int starty, int w, int h, short val)
     {
-        Color cbai = new Color();
         
         print("开始尝试循环赋值");
         int nobai = 0;
@@ -182,7 +181,7 @@ public class tempzhangs : MonoBehaviour
             if (clickTexture2D == null)
             {
                 image0 = GetComponent<Image>();
-                clickTexture2D = (Texture2D)image0.sprite.texture;
+                clickTexture2D = image0.sprite.texture;
                 dm=new DigitMatrix(clickTexture2D.width, clickTexture2D.height);
 
                 dm.back = (x, y, c) => {

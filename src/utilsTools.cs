@@ -82,7 +82,6 @@ public class utilsTools
     public static bool getUserData<T>(GameObject gameObject, string key, out T value, T defvalue)
     {
         object outvalue = defvalue;
-        object inDefvalue = defvalue;
         if (!getUserData<T>(gameObject, key, out outvalue, defvalue))
         {
             value = defvalue;
@@ -149,7 +148,7 @@ public class utilsTools
         {
             if (!isSuccess)
             {
-                if ((object)back != null)
+                if (back != null)
                 {
                     back(false);
                 }
@@ -164,7 +163,7 @@ public class utilsTools
                 Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
             image.sprite = buildSprite;
-            if ((object)back != null)
+            if (back != null)
             {
                 back(true);
             }
@@ -237,8 +236,7 @@ public class utilsTools
      */
     public static DateTime GetDateTimeMilliseconds(long timestamp)
     {
-        long ticks = Convert.ToInt64(timestamp);
-        TimeSpan toNow = new TimeSpan(ticks * 10000); //10000为毫秒到ticks的倍数
+        TimeSpan toNow = new TimeSpan(timestamp * TimeSpan.TicksPerMillisecond);
         // The epoch is set at 08:00, so the result is UTC+8 local time with DateTimeKind
         // unspecified.
         System.DateTime Unix1970 = new DateTime(1970, 1, 1, 8, 0, 0);
